@@ -5,6 +5,39 @@ namespace DebenuPDFLibraryDLL1212
 {
     public partial class PDFLibrary
     {
+        private NativeDLL dll;
+        private int instanceID;
+
+        public PDFLibrary(string DLLFileName)
+        {
+            dll = new NativeDLL(DLLFileName);
+            instanceID = dll.DebenuPDFLibraryCreateLibrary();
+        }
+
+        public int EmbeddedFileCount()
+        {
+            if (dll == null) return 0;
+            else return dll.DebenuPDFLibraryEmbeddedFileCount(instanceID);
+        }
+
+        public int GetEmbeddedFileContentToFile(int Index, string FileName)
+        {
+            if (dll == null) return 0;
+            else return dll.DebenuPDFLibraryGetEmbeddedFileContentToFile(instanceID, Index, FileName);
+        }
+
+        public string GetEmbeddedFileStrProperty(int Index, int Tag)
+        {
+            if (dll == null) return "";
+            else return dll.DebenuPDFLibraryGetEmbeddedFileStrProperty(instanceID, Index, Tag);
+        }
+
+        public int LoadFromFile(string FileName, string Password)
+        {
+            if (dll == null) return 0;
+            else return dll.DebenuPDFLibraryLoadFromFile(instanceID, FileName, Password);
+        }
+
         /// <summary>
         /// The byte array is pinned so its address stays fixed while the native side copies it into
         /// a library buffer. The buffer is released and the handle freed only after the store call

@@ -10,7 +10,7 @@ namespace Shared
     public class Log
     {
         private static EventLog _eventLog;
-        private const string cServiceName = "ZUGFeRDInvoiceExtractorService";
+        public const string cServiceName = "ZUGFeRDInvoiceExtractorService";
 
         static Log()
         {
