@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.IO;
 using System.Net;
 using System.Windows.Forms;
@@ -33,7 +34,7 @@ namespace Verwaltung
             try
             {
                 var client = new WebClient();
-                var reader = new StreamReader(new MemoryStream(await client.DownloadDataTaskAsync(cURL)));
+                var reader = new StreamReader(new MemoryStream(await client.DownloadDataTaskAsync(ConfigurationManager.AppSettings["UpdateUrl"] ?? cURL)));
                 string line;
                 while ((line = reader.ReadLine()) != null)
                 {
