@@ -80,7 +80,11 @@ namespace Verwaltung
         {
             try
             {
-                Process.Start(url);
+                // Mono's shell execute does not hand an address to xdg-open, so it is called directly there.
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    Process.Start("xdg-open", url);
+                else
+                    Process.Start(url);
             }
             catch (Exception exception)
             {
