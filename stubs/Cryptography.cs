@@ -6,7 +6,7 @@ namespace Decryption
 {
     public static class Cryptography
     {
-        private const string cMessage = "Entschlüsseln nicht möglich: die Bibliothek Decryption ist hier nur ein Ersatz, der nichts entschlüsselt.";
+        private const string cMessage = "Entschlüsseln nicht möglich: die Bibliothek Decryption ist hier nur ein Ersatz, der nichts entschlüsselt. Ohne ihren Lizenzschlüssel bleibt die PDF-Bibliothek gesperrt.";
 
         public static byte[] GetBytesFromHexString(string hexString)
         {
