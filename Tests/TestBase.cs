@@ -58,8 +58,6 @@ namespace Tests
             Options.Instance.MonitoredDirectory = Monitored;
             Options.Instance.StorageDirectory = Storage;
             Options.Instance.ErrorDirectory = Error;
-            Options.Instance.MoveSuccessfullyProcessedPDFFiles = true;
-            Options.Instance.MoveNoneMatchingPDFFiles = true;
             change?.Invoke(Options.Instance);
             Options.Instance.Save();
             Options.Reload();
