@@ -46,10 +46,13 @@ namespace Tests
             SaveOptions(o => { o.MoveSuccessfullyProcessedPDFFiles = false; o.MoveNoneMatchingPDFFiles = false; });
             var withMatch = MakePdf(Monitored, "Rechnung.pdf", "ZUGFeRD-invoice.xml");
             var withoutMatch = MakePdf(Monitored, "Brief.pdf");
+            var corrupt = Path.Combine(Monitored, "Defekt.pdf");
+            File.WriteAllText(corrupt, "kein PDF");
             var extractor = UnlockedExtractor(KnownFiles.Load());
 
             extractor.ProcessFile(withMatch);
             extractor.ProcessFile(withoutMatch);
+            extractor.ProcessFile(corrupt);
 
             Assert.True(File.Exists(Path.Combine(Storage, "Rechnung.xml")));
             Assert.True(File.Exists(withMatch));
@@ -57,6 +60,9 @@ namespace Tests
             var knownFiles = KnownFiles.Load();
             Assert.True(knownFiles.GetIsAlreadyKnown(withMatch));
             Assert.True(knownFiles.GetIsAlreadyKnown(withoutMatch));
+            // A PDF that cannot be loaded is a failure, not a PDF without match.
+            Assert.True(File.Exists(Path.Combine(Error, "Defekt.pdf")));
+            Assert.False(File.Exists(corrupt));
         }
     }
 }

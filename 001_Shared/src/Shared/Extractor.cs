@@ -32,7 +32,8 @@ namespace Shared
 
             try
             {
-                _dpl.LoadFromFile(path, "");
+                if (_dpl.LoadFromFile(path, "") != 1)
+                    throw new Exception("Die PDF-Datei konnte nicht geladen werden.");
 
                 int embeddedFilesCount = _dpl.EmbeddedFileCount();
 
