@@ -97,24 +97,25 @@ namespace Shared
 
             try
             {
-                RegistryKey key = Registry.LocalMachine.OpenSubKey(cSubKey);
-
-                if (key != null)
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(cSubKey))
                 {
-                    options.ApplicationDataDirectory = (string)key.GetValue(nameof(ApplicationDataDirectory), options.ApplicationDataDirectory);
-                    options.MonitoredDirectory = (string)key.GetValue(nameof(MonitoredDirectory), options.MonitoredDirectory);
-                    options.StorageDirectory = (string)key.GetValue(nameof(StorageDirectory), options.StorageDirectory);
-                    options.ErrorDirectory = (string)key.GetValue(nameof(ErrorDirectory), options.ErrorDirectory);
-                    options.FilterForAttachmentName = (string)key.GetValue(nameof(FilterForAttachmentName), options.FilterForAttachmentName);
-                    options.Interval = (int)key.GetValue(nameof(Interval), options.Interval);
-                    // The unit is stored as a DWORD; 0, 1 and 2 map to Seconds, Minutes and Hours
-                    // in declaration order.
-                    options.IntervalUnit = (IntervalUnits)key.GetValue(nameof(IntervalUnit), options.IntervalUnit);
-                    // SetValue stores a bool as the string "True" or "False", which
-                    // Convert.ToBoolean reads back.
-                    options.LogProcessedFiles = Convert.ToBoolean(key.GetValue(nameof(LogProcessedFiles), options.LogProcessedFiles));
-                    options.MoveSuccessfullyProcessedPDFFiles = Convert.ToBoolean(key.GetValue(nameof(MoveSuccessfullyProcessedPDFFiles), options.MoveSuccessfullyProcessedPDFFiles));
-                    options.MoveNoneMatchingPDFFiles = Convert.ToBoolean(key.GetValue(nameof(MoveNoneMatchingPDFFiles), options.MoveNoneMatchingPDFFiles));
+                    if (key != null)
+                    {
+                        options.ApplicationDataDirectory = (string)key.GetValue(nameof(ApplicationDataDirectory), options.ApplicationDataDirectory);
+                        options.MonitoredDirectory = (string)key.GetValue(nameof(MonitoredDirectory), options.MonitoredDirectory);
+                        options.StorageDirectory = (string)key.GetValue(nameof(StorageDirectory), options.StorageDirectory);
+                        options.ErrorDirectory = (string)key.GetValue(nameof(ErrorDirectory), options.ErrorDirectory);
+                        options.FilterForAttachmentName = (string)key.GetValue(nameof(FilterForAttachmentName), options.FilterForAttachmentName);
+                        options.Interval = (int)key.GetValue(nameof(Interval), options.Interval);
+                        // The unit is stored as a DWORD; 0, 1 and 2 map to Seconds, Minutes and Hours
+                        // in declaration order.
+                        options.IntervalUnit = (IntervalUnits)key.GetValue(nameof(IntervalUnit), options.IntervalUnit);
+                        // SetValue stores a bool as the string "True" or "False", which
+                        // Convert.ToBoolean reads back.
+                        options.LogProcessedFiles = Convert.ToBoolean(key.GetValue(nameof(LogProcessedFiles), options.LogProcessedFiles));
+                        options.MoveSuccessfullyProcessedPDFFiles = Convert.ToBoolean(key.GetValue(nameof(MoveSuccessfullyProcessedPDFFiles), options.MoveSuccessfullyProcessedPDFFiles));
+                        options.MoveNoneMatchingPDFFiles = Convert.ToBoolean(key.GetValue(nameof(MoveNoneMatchingPDFFiles), options.MoveNoneMatchingPDFFiles));
+                    }
                 }
             }
             catch (Exception exception)
@@ -129,18 +130,20 @@ namespace Shared
         {
             try
             {
-                RegistryKey key = Registry.LocalMachine.CreateSubKey(cSubKey, true);
-                key.SetValue(nameof(ApplicationDataDirectory), ApplicationDataDirectory);
-                key.SetValue(nameof(MonitoredDirectory), MonitoredDirectory);
-                key.SetValue(nameof(StorageDirectory), StorageDirectory);
-                key.SetValue(nameof(ErrorDirectory), ErrorDirectory);
-                key.SetValue(nameof(FilterForAttachmentName), FilterForAttachmentName);
-                key.SetValue(nameof(Interval), Interval);
-                // The enum is written as an int so that Load can cast the DWORD back.
-                key.SetValue(nameof(IntervalUnit), (int)IntervalUnit);
-                key.SetValue(nameof(LogProcessedFiles), LogProcessedFiles);
-                key.SetValue(nameof(MoveSuccessfullyProcessedPDFFiles), MoveSuccessfullyProcessedPDFFiles);
-                key.SetValue(nameof(MoveNoneMatchingPDFFiles), MoveNoneMatchingPDFFiles);
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(cSubKey, true))
+                {
+                    key.SetValue(nameof(ApplicationDataDirectory), ApplicationDataDirectory);
+                    key.SetValue(nameof(MonitoredDirectory), MonitoredDirectory);
+                    key.SetValue(nameof(StorageDirectory), StorageDirectory);
+                    key.SetValue(nameof(ErrorDirectory), ErrorDirectory);
+                    key.SetValue(nameof(FilterForAttachmentName), FilterForAttachmentName);
+                    key.SetValue(nameof(Interval), Interval);
+                    // The enum is written as an int so that Load can cast the DWORD back.
+                    key.SetValue(nameof(IntervalUnit), (int)IntervalUnit);
+                    key.SetValue(nameof(LogProcessedFiles), LogProcessedFiles);
+                    key.SetValue(nameof(MoveSuccessfullyProcessedPDFFiles), MoveSuccessfullyProcessedPDFFiles);
+                    key.SetValue(nameof(MoveNoneMatchingPDFFiles), MoveNoneMatchingPDFFiles);
+                }
             }
             catch (System.Exception exception)
             {
