@@ -62,9 +62,9 @@ namespace Shared
 
             try
             {
-                var originalDateTime = Directory.GetLastWriteTime(directory);
-
                 Directory.CreateDirectory(directory);
+
+                var originalDateTime = Directory.GetLastWriteTime(directory);
 
                 var destPath = Path.Combine(directory, "Testing write access " + DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss"));
 
