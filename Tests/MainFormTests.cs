@@ -33,7 +33,7 @@ namespace Tests
 
                 Options.Reload();
                 Assert.Equal(newStorage, Options.Instance.StorageDirectory);
-                Assert.Equal(30000, Options.Instance.IntervalInSeconds);
+                Assert.Equal(30000, Options.Instance.IntervalInMilliseconds);
                 Assert.False(Options.Instance.MoveNoneMatchingPDFFiles);
                 Assert.Equal("factur-x.xml", Options.Instance.FilterForAttachmentName);
             }

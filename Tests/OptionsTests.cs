@@ -26,16 +26,16 @@ namespace Tests
         }
 
         [Fact]
-        public void IntervalInSeconds_GivesMillisecondsForEachUnit()
+        public void IntervalInMilliseconds_GivesMillisecondsForEachUnit()
         {
             SaveOptions(o => o.Interval = 2);
 
             Options.Instance.IntervalUnit = Options.IntervalUnits.Seconds;
-            Assert.Equal(2000, Options.Instance.IntervalInSeconds);
+            Assert.Equal(2000, Options.Instance.IntervalInMilliseconds);
             Options.Instance.IntervalUnit = Options.IntervalUnits.Minutes;
-            Assert.Equal(120000, Options.Instance.IntervalInSeconds);
+            Assert.Equal(120000, Options.Instance.IntervalInMilliseconds);
             Options.Instance.IntervalUnit = Options.IntervalUnits.Hours;
-            Assert.Equal(7200000, Options.Instance.IntervalInSeconds);
+            Assert.Equal(7200000, Options.Instance.IntervalInMilliseconds);
         }
     }
 }

@@ -43,7 +43,7 @@ namespace Service
                 new Processor().Execute();
 
                 // Each pass reloads the settings, so the interval is read after the pass.
-                _stopped.WaitOne(Options.Instance.IntervalInSeconds);
+                _stopped.WaitOne(Options.Instance.IntervalInMilliseconds);
             }
         }
     }

@@ -24,10 +24,9 @@ namespace Shared
         public string FilterForAttachmentName { get; set; } = @"ZUGFeRD-invoice.xml";
 
         /// <summary>
-        /// The result is in milliseconds despite the name. For example, 5 minutes gives 5 * 60 *
-        /// 1000 = 300000.
+        /// The interval in milliseconds. For example, 5 minutes gives 5 * 60 * 1000 = 300000.
         /// </summary>
-        public int IntervalInSeconds
+        public int IntervalInMilliseconds
         {
             get
             {
